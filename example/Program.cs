@@ -43,12 +43,12 @@ namespace VallaLio.Business.Spec.Example
             var ageDto = templates.GetSpecTemplate(age.Id).MapToDto();
             ageDto.Description = "Customer age";
             Console.WriteLine($"Template by code 'AG': {templates.GetSpecTemplate("AG").Single().Name}; updated: {templates.UpdateSpecTemplate(ageDto).Description}");
-            var max = attributes.AddSpecAttribute(new SpecificationAttributeDto { Name = "max", SpecTemplateId = age.Id, CreatedDate = now });
+            var max = attributes.AddSpecAttribute(new SpecificationAttributeDto { Name = "max", SpecTemplateId = age.Id, CreatedDate = now.AddSeconds(1) });
             var maxDto = attributes.GetSpecAttribute(max.Id).MapToDto();
             maxDto.Description = "Upper bound";
             Console.WriteLine($"Attribute added: {max.Id} '{max.Name}'; by name 'ma': {attributes.GetSpecAttribute("ma").Count}; updated: {attributes.UpdateSpecAttribute(maxDto).Description}");
             var newest = new List<SortInfo> { new SortInfo { Field = "CreatedDate", Direction = ListSortDirection.Descending } };
-            Console.WriteLine($"Attributes page: {string.Join(", ", attributes.QuerySpecAttribute(0, 10, newest, null).Select(x => x.Name))}; count {attributes.CountSpecAttribute(null)}");
+            Console.WriteLine($"Attributes newest first: {string.Join(", ", attributes.QuerySpecAttribute(0, 10, newest, null).Select(x => x.Name))}; count {attributes.CountSpecAttribute(null)}");
 
             // Lists
             var byName = new List<SortInfo> { new SortInfo { Field = "Name", Direction = ListSortDirection.Ascending } };
@@ -57,17 +57,11 @@ namespace VallaLio.Business.Spec.Example
             Console.WriteLine($"Templates with code 'A': {templates.QuerySpecTemplate(0, 10, byName, new FilterInfo { Spec = "Code", Value = "A" }).Count()}; count {templates.CountSpecTemplate(null)}");
 
             // Instances and selectors
-            var composed = new SpecificationInstanceDto
-            {
-                SpecComposed = true, Connector = "AND", CreatedDate = now,
-                SpecInstanceLeft = Simple(age.MapToDto(), "min", "18", now),
-                SpecInstanceRight = Simple(age.MapToDto(), "max", "65", now)
-            };
-            var instance = instances.AddSpecInstance(Simple(age.MapToDto(), "min", "21", now));
+            var instance = instances.AddSpecInstance(Composed(age.MapToDto(), now));
             var instanceDto = instances.GetSpecInstance(instance.Id).MapToDto();
-            instanceDto.SpecInstanceAttributeValues.Single().Value = "30";
-            Console.WriteLine($"Instance added: {instance.Id}; value updated: {instances.UpdateSpecInstance(instanceDto).SpecInstanceAttributeValues.Single().Value}; count {instances.CountSpecInstance(new FilterInfo { Spec = "Id", Value = instance.Id.ToString() })}");
-            var selector = selectors.AddSelector(new SpecificationSelectorDto { SpecDomainId = customers.Id, SpecDomain = customers.MapToDto(), SpecInstance = composed, CreatedDate = now });
+            instanceDto.SpecInstanceRight.SpecInstanceAttributeValues.Single().Value = "70";
+            Console.WriteLine($"Instance added: {instance.Id} of {instance.SpecInstanceLeft.Id} {instance.Connector} {instance.SpecInstanceRight.Id}; right value updated: {instances.UpdateSpecInstance(instanceDto).SpecInstanceRight.SpecInstanceAttributeValues.Single().Value}; count {instances.CountSpecInstance(new FilterInfo { Spec = "Id", Value = instance.Id.ToString() })}");
+            var selector = selectors.AddSelector(new SpecificationSelectorDto { SpecDomainId = customers.Id, SpecDomain = customers.MapToDto(), SpecInstance = Composed(age.MapToDto(), now), CreatedDate = now });
             var read = selectors.GetSelector(selector.Id).MapToDto();
             Console.WriteLine($"Selector added: {read.Id} on {read.SpecDomain.Code}: {read.SpecInstance.SpecInstanceLeft.SpecInstanceAttributeValues.Single().Value} {read.SpecInstance.Connector} {read.SpecInstance.SpecInstanceRight.SpecInstanceAttributeValues.Single().Value}");
             read.SpecInstance.Connector = "OR";
@@ -80,6 +74,16 @@ namespace VallaLio.Business.Spec.Example
             Console.WriteLine($"Domain deactivated: {domains.DeactivateSpecDomain(new SpecificationDomainDto { Id = orders.Id, DesactivatedNote = " closed " })}, note '{orders.DesactivatedNote}'");
             Try("Validate template", () => templates.ValidateSpecTemplate(age.Id));
             Try("Validate domain", () => domains.ValidateSpecDomain(orders.Id));
+        }
+
+        private static SpecificationInstanceDto Composed(SpecificationTemplateDto template, DateTimeOffset now)
+        {
+            return new SpecificationInstanceDto
+            {
+                SpecComposed = true, Connector = "AND", CreatedDate = now,
+                SpecInstanceLeft = Simple(template, "min", "18", now),
+                SpecInstanceRight = Simple(template, "max", "65", now)
+            };
         }
 
         private static SpecificationInstanceDto Simple(SpecificationTemplateDto template, string attributeCode, string value, DateTimeOffset now)

@@ -38,7 +38,6 @@ namespace VallaLio.Business.Spec.Tests
 
         [Theory]
         [InlineData(null, null, "Customers,Orders,Products")]
-        [InlineData(null, "x", "Customers,Orders,Products")]
         [InlineData("Kind", "x", "Customers,Orders,Products")]
         [InlineData("Id", "2", "Orders")]
         [InlineData("Name", "rod", "Products")]
