@@ -205,6 +205,10 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
 				{
 					throw new Exception("No existe compatibilidad entre especificaciones, o alguna de ellas se encuentra desactivada");
 				}
+				if (specInstanceRight.SpecComposed)
+				{
+					ValidateSpecsOfSpecInstaces(specInstanceRight, specDomain);
+				}
 			}
 			else if (!specInstanceLeft.SpecComposed)
 			{

@@ -269,19 +269,23 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
         }
 
         /// <summary>
-        /// The domain list is replaced with entities reloaded by id from the DTO's SpecDomains. The
-        /// mapping that follows then copies DTO values onto those loaded domains.
+        /// When the DTO carries SpecDomains, the domain list is replaced with entities reloaded by id
+        /// from them; a null list leaves the domains unchanged. The mapping that follows then copies
+        /// DTO values onto the loaded domains.
         /// </summary>
         private SpecificationTemplate ModifySpecTemplate(Business.Spec.Service.SpecContext.SpecificationTemplateDto specInfo)
         {
             var specTemplate = ViewSpecTemplate.Get(specInfo.Id);
 
-            List<SpecificationDomain> specDomains = new List<SpecificationDomain>();
-            foreach (var item in specInfo.SpecDomains)
+            if (specInfo.SpecDomains != null)
             {
-                specDomains.Add(ViewSpecDomain.Get(item.Id));
+                List<SpecificationDomain> specDomains = new List<SpecificationDomain>();
+                foreach (var item in specInfo.SpecDomains)
+                {
+                    specDomains.Add(ViewSpecDomain.Get(item.Id));
+                }
+                specTemplate.SpecDomains = specDomains;
             }
-            specTemplate.SpecDomains = specDomains;
 
             specInfo.MapToDomainEntity(specTemplate);
 

@@ -91,5 +91,15 @@ namespace VallaLio.Business.Spec.Tests
             Assert.Equal(accepted, refused == null);
             Assert.True(accepted || refused.Message.StartsWith("No existe compatibilidad"));
         }
+
+        [Fact]
+        public void AddSelectorChecksAComposedRightSide()
+        {
+            var right = InstanceTrees.Composed(InstanceTrees.Simple(this.templates["AGE"], "2"), InstanceTrees.Simple(this.templates["CITY"], "3"));
+            var tree = InstanceTrees.Composed(InstanceTrees.Simple(this.templates["AGE"], "1"), right);
+
+            Assert.Throws<Exception>(() => this.selectors.AddSelector(Selector("CUS", tree)));
+            Assert.Equal(0, this.selectors.CountSelector(null));
+        }
     }
 }

@@ -38,6 +38,11 @@ namespace VallaLio.Business.Spec.Tests
             Assert.Equal("Years", template.Name);
             Assert.Equal("ORD", template.SpecDomains.Single().Code);
             Assert.Empty(customers.SpecTemplates);
+            dto.SpecDomains = null;
+            dto.Name = "Age";
+            service.UpdateSpecTemplate(dto);
+            Assert.Equal("Age", template.Name);
+            Assert.Equal("ORD", template.SpecDomains.Single().Code);
 
             Assert.True(service.DeactivateSpecTemplate(new SpecificationTemplateDto { Id = template.Id, DesactivatedNote = "old" }));
             Assert.Equal("old", template.DesactivatedNote);
