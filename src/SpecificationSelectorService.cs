@@ -199,9 +199,7 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
 			}
 			else if (specInstanceRight != null && specDomain != null)
 			{
-				// IsSpecDomainActive is true when the domain's deactivation date has already
-				// passed.
-				if (IsSpecDomainActive(specDomain) || IsSpecInstanceInvalid(specInstanceLeft, specDomain) || IsSpecInstanceInvalid(specInstanceRight, specDomain))
+				if (IsSpecDomainDeactivated(specDomain) || IsSpecInstanceInvalid(specInstanceLeft, specDomain) || IsSpecInstanceInvalid(specInstanceRight, specDomain))
 				{
 					throw new Exception("No existe compatibilidad entre especificaciones, o alguna de ellas se encuentra desactivada");
 				}
@@ -212,7 +210,7 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
 			}
 			else if (!specInstanceLeft.SpecComposed)
 			{
-				if (IsSpecDomainActive(specDomain) || IsSpecInstanceInvalid(specInstanceLeft, specDomain))
+				if (IsSpecDomainDeactivated(specDomain) || IsSpecInstanceInvalid(specInstanceLeft, specDomain))
 				{
 					throw new Exception("No existe compatibilidad entre especificaciones, o alguna de ellas se encuentra desactivada");
 				}
@@ -239,7 +237,7 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
 		/// <summary>
 		/// True when the domain has a deactivation date at or before now.
 		/// </summary>
-		private static bool IsSpecDomainActive(SpecificationDomainDto specDomain)
+		private static bool IsSpecDomainDeactivated(SpecificationDomainDto specDomain)
 		{
 			return specDomain.DesactivatedDate != null && specDomain.DesactivatedDate <= DateTimeOffset.UtcNow;
 		}
