@@ -122,8 +122,7 @@ namespace  VallaLio.Business.Spec.Domain.SpecContext
 		}
 		private static Seed.NLayer.Domain.Specification.Specification<SpecificationAttribute> SpecSpecAttributeById(int value)
 		{
-			var newSpecification = new DirectSpecification<SpecificationAttribute>(c => c.Id.Equals(value));
-			return newSpecification;
+			return new DirectSpecification<SpecificationAttribute>(c => c.Id.Equals(value));
 		}
 		/// <summary>
 		/// The cutoff is 30 days before the current time shifted by the zone's base offset. For
@@ -133,8 +132,7 @@ namespace  VallaLio.Business.Spec.Domain.SpecContext
 		private static Seed.NLayer.Domain.Specification.Specification<SpecificationAttribute> SpecSpecAttributeByDate(TimeZoneInfo timeZone)
 		{
 			var fromDate = DateTime.UtcNow.Add(timeZone.BaseUtcOffset).AddDays(-30);
-			var newSpecification = new DirectSpecification<SpecificationAttribute>(c => c.CreatedDate >= fromDate);
-			return newSpecification;
+			return new DirectSpecification<SpecificationAttribute>(c => c.CreatedDate >= fromDate);
 		}
 		/// <summary>
 		/// Maps the DTO to a new entity and queues it for insertion without saving.

@@ -57,8 +57,7 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
 
             foreach (var dto in specDto)
             {
-                var dto1 = dto;
-                dto1.MapToDomainEntity(spec.Where(x => x.Id == dto.Id).First());
+                dto.MapToDomainEntity(spec.Where(x => x.Id == dto.Id).First());
             }
         }
 

@@ -105,7 +105,7 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
         /// </summary>
         private static Specification<SpecificationDomain> GetSpecDomainSpecification(FilterInfo filterInfo)
         {
-            var specification = (Specification<SpecificationDomain>)new TrueSpecification<SpecificationDomain>();
+            Specification<SpecificationDomain> specification = new TrueSpecification<SpecificationDomain>();
 
             if (filterInfo == null)
                 return specification;
@@ -117,19 +117,16 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
                 return specification;
             if (filterInfo.Spec.Equals("Id", StringComparison.InvariantCultureIgnoreCase))
             {
-                string filterValue = filterInfo.Value;
                 // Int32.Parse throws FormatException when the value is not an integer.
-                specification &= SpecSpecDomainById(Int32.Parse(filterValue));
+                specification &= SpecSpecDomainById(Int32.Parse(filterInfo.Value));
             }
             if (filterInfo.Spec.Equals("Name", StringComparison.InvariantCultureIgnoreCase))
             {
-                string filterValue = filterInfo.Value;
-                specification &= SpecSpecDomainByName(filterValue);
+                specification &= SpecSpecDomainByName(filterInfo.Value);
             }
             if (filterInfo.Spec.Equals("Code", StringComparison.InvariantCultureIgnoreCase))
             {
-                string filterValue = filterInfo.Value;
-                specification &= SpecSpecDomainByCode(filterValue);
+                specification &= SpecSpecDomainByCode(filterInfo.Value);
             }
             // This filter does not read Value, but Value must still be non-null to reach this
             // point.
@@ -139,9 +136,8 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
             }
             if (filterInfo.Spec.Equals("Date", StringComparison.OrdinalIgnoreCase))
             {
-                var filterValue = filterInfo.Value;
                 // Value must be a string produced by TimeZoneInfo.ToSerializedString.
-                TimeZoneInfo tzone = TimeZoneInfo.FromSerializedString(filterValue);
+                TimeZoneInfo tzone = TimeZoneInfo.FromSerializedString(filterInfo.Value);
                 specification &= SpecSpecDomainByDate(tzone);
             }
             return specification;
@@ -204,7 +200,6 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
         private SpecificationDomain NewSpecDomain(SpecificationDomainDto specDomainInfo)
         {
             TrimSpecDomain(specDomainInfo);
-            var specDomainSrv = new SpecificationDomainService(context);
             var specDomain = specDomainInfo.MapToNewDomainEntity();
             ViewSpecDomain.Add(specDomain);
 

@@ -74,8 +74,7 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
         }
         private static Seed.NLayer.Domain.Specification.Specification<SpecificationInstance> SpecSpecInstanceById(int value)
         {
-            var newSpecification = new DirectSpecification<SpecificationInstance>(c => c.Id.Equals(value));
-            return newSpecification;
+            return new DirectSpecification<SpecificationInstance>(c => c.Id.Equals(value));
         }
         /// <summary>
         /// Maps the DTO to a new entity and queues it for insertion. Saving happens in

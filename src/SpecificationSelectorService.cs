@@ -97,8 +97,7 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
 		}
 		private static Seed.NLayer.Domain.Specification.Specification<SpecificationSelector> SpecSelectorById(int value)
 		{
-			var newSpecification = new DirectSpecification<SpecificationSelector>(c => c.Id.Equals(value));
-			return newSpecification;
+			return new DirectSpecification<SpecificationSelector>(c => c.Id.Equals(value));
 		}
 		/// <summary>
 		/// The cutoff is the current UTC time plus the zone's base offset, minus 30 days.
@@ -106,8 +105,7 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
 		private static Seed.NLayer.Domain.Specification.Specification<SpecificationSelector> SpecSelectorByDate(TimeZoneInfo timeZone)
 		{
 			var fromDate = DateTime.UtcNow.Add(timeZone.BaseUtcOffset).AddDays(-30);
-			var newSpecification = new DirectSpecification<SpecificationSelector>(c => c.CreatedDate >= fromDate);
-			return newSpecification;
+			return new DirectSpecification<SpecificationSelector>(c => c.CreatedDate >= fromDate);
 		}
 
 		/// <summary>

@@ -151,22 +151,19 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
 
                 if (filterInfo.Spec.Equals("Id", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    var value = filterInfo.Value;
                     // int.Parse throws on a non-numeric value, so an "Id" filter must carry
                     // digits.
-                    specification &= SpecSpecTemplateById(int.Parse(value));
+                    specification &= SpecSpecTemplateById(int.Parse(filterInfo.Value));
                 }
 
                 if (filterInfo.Spec.Equals("Name", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    var value = filterInfo.Value;
-                    specification &= SpecSpecTemplateByName(value);
+                    specification &= SpecSpecTemplateByName(filterInfo.Value);
                 }
 
                 if (filterInfo.Spec.Equals("Code", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    var value = filterInfo.Value;
-                    specification &= SpecSpecTemplateByCode(value);
+                    specification &= SpecSpecTemplateByCode(filterInfo.Value);
                 }
 
                 // The value is not read here; it only has to be non-null to reach this branch.
