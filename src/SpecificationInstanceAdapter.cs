@@ -24,7 +24,7 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
                        LeftOperator = entity.LeftOperator,
                        RightOperator = entity.RightOperator,
                        SpecTemplateId = entity.SpecTemplateId,
-                       SpecInstanceAttributeValues = entity.SpecInstanceAttributeValues?.Select(x => {  return x.MapToDto(); }).ToList(),
+                       SpecInstanceAttributeValues = entity.SpecInstanceAttributeValues?.Select(x => x.MapToDto()).ToList(),
                        SpecComposed = entity.SpecComposed,
                        SpecTemplate = entity.SpecTemplate.MapToDto(),
                        SpecInstanceRight = entity.SpecInstanceRight.MapToDto(),
@@ -56,8 +56,6 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
                 return;
             
             sValues.MapToDomainEntity(spec.SpecInstanceAttributeValues);
-            
-            return;
         }
 
         /// <summary>
@@ -78,7 +76,7 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
                        LeftOperator = dto.LeftOperator,
                        RightOperator = dto.RightOperator,
                        SpecTemplateId = dto.SpecTemplateId,
-                       SpecInstanceAttributeValues = dto.SpecInstanceAttributeValues?.Select(x => { return x.MapToNewDomainEntity() ; } ).ToList(),
+                       SpecInstanceAttributeValues = dto.SpecInstanceAttributeValues?.Select(x => x.MapToNewDomainEntity()).ToList(),
                        SpecComposed = dto.SpecComposed,
                        SpecInstanceLeft = dto.SpecInstanceLeft.MapToNewDomainEntity(),
                        SpecInstanceRight = dto.SpecInstanceRight.MapToNewDomainEntity(), 

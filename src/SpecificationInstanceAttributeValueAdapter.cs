@@ -30,7 +30,6 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
             spec.Value = specDto.Value;
             spec.SpecInstanceId = specDto.SpecInstanceId;
             spec.AttributeCode = specDto.AttributeCode;
-            return;
         }
 
         /// <summary>

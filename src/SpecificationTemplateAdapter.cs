@@ -27,8 +27,8 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
                        CreatedDate = entity.CreatedDate,
                        Constraint = entity.Constraint,
                        Definition = entity.Definition,
-                       SpecAttributes = entity.SpecAttributes?.Select(x => { return x.MapToDto(); }).ToList(),
-                       SpecDomains = entity.SpecDomains?.Select(x =>{ return x.MapToDto(); }).ToList(),
+                       SpecAttributes = entity.SpecAttributes?.Select(x => x.MapToDto()).ToList(),
+                       SpecDomains = entity.SpecDomains?.Select(x => x.MapToDto()).ToList(),
 
                    };
         }
@@ -57,8 +57,6 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
                 return;
             // Existing domains are updated in place; no domain is added or removed here.
             sDto.MapToDomainEntity(spec.SpecDomains);
-
-            return;
         }
 
 
@@ -89,7 +87,7 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
                                              CreatedDate = dto.CreatedDate,
                                              Constraint = dto.Constraint,
                                              Definition = dto.Definition,
-                                             SpecAttributes = dto.SpecAttributes?.Select(x => { return x.MapToNewDomainEntity(); }).ToList(),
+                                             SpecAttributes = dto.SpecAttributes?.Select(x => x.MapToNewDomainEntity()).ToList(),
                                              SpecDomains = specDomains,
                                          };
 
