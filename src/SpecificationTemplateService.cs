@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using VallaLio.Business.Spec.Service.SpecContext;
 using VallaLio.Seed.NLayer.Data;
 using VallaLio.Seed.NLayer.Data.Ordering;
 using VallaLio.Seed.NLayer.Domain;
@@ -101,14 +102,14 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
 
         #region Set
 
-        public SpecificationTemplate AddSpecTemplate(Business.Spec.Service.SpecContext.SpecificationTemplateDto specTemplateInfo)
+        public SpecificationTemplate AddSpecTemplate(SpecificationTemplateDto specTemplateInfo)
         {
             SpecificationTemplate specTemplate = NewSpecTemplate(specTemplateInfo);
             context.ApplyChanges();
             return specTemplate;
         }
 
-        public SpecificationTemplate UpdateSpecTemplate(Business.Spec.Service.SpecContext.SpecificationTemplateDto specTemplateInfo)
+        public SpecificationTemplate UpdateSpecTemplate(SpecificationTemplateDto specTemplateInfo)
         {
             SpecificationTemplate specTemplate = ModifySpecTemplate(specTemplateInfo);
             context.ApplyChanges();
@@ -119,7 +120,7 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
         /// Returns true once the deactivation date is set; after DisableSpecTemplate that date is
         /// always set.
         /// </summary>
-        public bool DeactivateSpecTemplate(Business.Spec.Service.SpecContext.SpecificationTemplateDto specTemplateInfo)
+        public bool DeactivateSpecTemplate(SpecificationTemplateDto specTemplateInfo)
         {
             SpecificationTemplate specTemplate = DisableSpecTemplate(specTemplateInfo);
             context.ApplyChanges();
@@ -223,7 +224,7 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
         /// Blank or whitespace-only text fields become null and the rest are trimmed. This changes
         /// the DTO passed in by the caller.
         /// </summary>
-        private static void TrimSpecTemplate(Business.Spec.Service.SpecContext.SpecificationTemplateDto specTemplateInfo)
+        private static void TrimSpecTemplate(SpecificationTemplateDto specTemplateInfo)
         {
             specTemplateInfo.Name = string.IsNullOrWhiteSpace(specTemplateInfo.Name) ? null : specTemplateInfo.Name.Trim();
             specTemplateInfo.Code = string.IsNullOrWhiteSpace(specTemplateInfo.Code) ? null : specTemplateInfo.Code.Trim();
@@ -231,7 +232,7 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
             specTemplateInfo.DesactivatedNote = string.IsNullOrWhiteSpace(specTemplateInfo.DesactivatedNote) ? null : specTemplateInfo.DesactivatedNote.Trim();
         }
 
-        private SpecificationTemplate NewSpecTemplate(Business.Spec.Service.SpecContext.SpecificationTemplateDto specTemplateInfo)
+        private SpecificationTemplate NewSpecTemplate(SpecificationTemplateDto specTemplateInfo)
         {
             TrimSpecTemplate(specTemplateInfo);
 
@@ -246,7 +247,7 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
         /// Only the note and the date change, and the date is always the current UTC time. Other
         /// DTO fields are ignored.
         /// </summary>
-        private SpecificationTemplate DisableSpecTemplate(Business.Spec.Service.SpecContext.SpecificationTemplateDto specTemplateInfo)
+        private SpecificationTemplate DisableSpecTemplate(SpecificationTemplateDto specTemplateInfo)
         {
             var specTemplate = GetSpecTemplate(specTemplateInfo.Id);
 
@@ -270,7 +271,7 @@ namespace VallaLio.Business.Spec.Domain.SpecContext
         /// from them; a null list leaves the domains unchanged. The mapping that follows then copies
         /// DTO values onto the loaded domains.
         /// </summary>
-        private SpecificationTemplate ModifySpecTemplate(Business.Spec.Service.SpecContext.SpecificationTemplateDto specInfo)
+        private SpecificationTemplate ModifySpecTemplate(SpecificationTemplateDto specInfo)
         {
             var specTemplate = ViewSpecTemplate.Get(specInfo.Id);
 
